@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameSavedData : MonoBehaviour {
+
+    public static string coins = "coins";
+    public static string vehicleBought = "vehicleBought";
+    public static string isLevelUnlocked = "isLevelUnlocked";
+
+}
