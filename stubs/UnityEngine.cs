@@ -23,8 +23,7 @@ namespace UnityEngine
         public string name;
         public readonly Transform transform = new Transform();
         public readonly List<Component> components = new List<Component>();
-        internal bool kept;
-        public bool destroyed { get; internal set; }
+        internal bool kept, destroyed;
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public GameObject gameObject => this;
@@ -219,7 +218,7 @@ namespace UnityEngine
                 if (g.transform.GetChild(i).gameObject.activeSelf) Activate(g.transform.GetChild(i).gameObject, on);
         }
 
-        public static object Send(MonoBehaviour m, string method, params object[] args)
+        internal static object Send(MonoBehaviour m, string method, params object[] args)
         {
             MethodInfo info = m.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             return info?.Invoke(m, info.GetParameters().Length == 0 ? null : args);
