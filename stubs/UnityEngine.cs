@@ -255,7 +255,8 @@ namespace UnityEngine
             foreach (MonoBehaviour m in live)
                 if (m.enabledNow) Send(m, "Update");
             foreach (var call in invokes.ToArray())
-                if (call.owner.gameObject.destroyed || call.at <= now) { invokes.Remove(call); if (!call.owner.gameObject.destroyed) Send(call.owner, call.method); }
+                if (call.owner.gameObject.destroyed) invokes.Remove(call);
+                else if (call.at <= now) { invokes.Remove(call); Send(call.owner, call.method); }
             foreach (Routine routine in routines.ToArray()) routine.Step();
             routines.RemoveAll(r => r.done);
             if (loading != null && loading.progress >= 0.9f && loading.allowSceneActivation)
