@@ -153,13 +153,9 @@ public class AdScript : MonoBehaviour {
 
     private void RequestInterstitialAds()
     {
-        string id = admobID;
-        
-        string adUnitId = id;
-
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(admobID);
         AdRequest request = new AdRequest.Builder().Build();
-        interstitial.OnAdClosed += new EventHandler<System.EventArgs>(Interstitial_OnAdClosed);
+        interstitial.OnAdClosed += Interstitial_OnAdClosed;
         interstitial.LoadAd(request);
 
         Debug.LogError("ad requested");
@@ -368,9 +364,7 @@ public class AdScript : MonoBehaviour {
 
         String[] placementIds = new string[placements.Keys.Count];
         placements.Keys.CopyTo(placementIds, 0);
-        string appId = vungleID;
-
-        Vungle.init(appId, placementIds);
+        Vungle.init(vungleID, placementIds);
 
         initializeEventHandlers();
     }

@@ -25,8 +25,7 @@ public class MenuAdHandler : MonoBehaviour {
             adImages[i].SetActive(false);
         }
         randomNum = Random.Range(0, adImages.Length);
-        GameObject g1 = adImages[randomNum];
-        g1.SetActive(true);
+        adImages[randomNum].SetActive(true);
 
         if (adImages.Length > 1 && randomNum == PlayerPrefs.GetInt(GameEnumsData.randomNum))
         {
