@@ -39,13 +39,13 @@ public class GiftHandler : MonoBehaviour {
                     Debug.Log("like");
                     Application.OpenURL("https://www.facebook.com/examplestudio/");
                     PlayerPrefs.SetString(GameEnumsData.isFbLike, "true");
-                    AdCoins(fbLikeCoins);
+                    AddCoins(fbLikeCoins);
                     CheckClicks();
                 break;
             case "Share":
                     Debug.Log("share");
                     PlayerPrefs.SetString(GameEnumsData.isShare, "true");
-                    AdCoins(fbShareCoins);
+                    AddCoins(fbShareCoins);
                     CheckClicks();
                     AdScript._instance.FacebookShareSDK();
                 break;
@@ -54,7 +54,7 @@ public class GiftHandler : MonoBehaviour {
                     Application.OpenURL("https://www.youtube.com/channel/EXAMPLE_CHANNEL_ID");
                     PlayerPrefs.SetString(GameEnumsData.isSubscribe, "true");
                     CheckClicks();
-                    AdCoins(subscribeCoins);
+                    AddCoins(subscribeCoins);
                 break;
             case "WatchVideo":
                    Debug.Log("video implement");
@@ -80,10 +80,10 @@ public class GiftHandler : MonoBehaviour {
         iTween.MoveTo(popup, iTween.Hash("y", 0, "time", 0.3, "islocal", true, "easetype", iTween.EaseType.linear));
     }
 
-    void AdCoins(int adcoins)
+    void AddCoins(int coins)
     {
         Debug.LogError("Ad Coins Here According to game");
-        PageHandler.instance.AddCoins(adcoins);
+        PageHandler.instance.AddCoins(coins);
     }
 
     void CheckClicks()

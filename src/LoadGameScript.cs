@@ -7,7 +7,7 @@ public class LoadGameScript : MonoBehaviour {
 
     public static string  levelName = string.Empty;
 
-    int PercentageVale = 0;
+    int PercentageValue = 0;
     AsyncOperation _async;
     bool ChangeScene = false;
     float timerVal = 0f;
@@ -16,7 +16,7 @@ public class LoadGameScript : MonoBehaviour {
     [SerializeField]
     bool IsRestMenuAnimation;
 
-    float targeTimer = 1f;
+    float targetTimer = 1f;
 
 	// Use this for initialization
     void Start () {
@@ -28,10 +28,10 @@ public class LoadGameScript : MonoBehaviour {
 
     void LoadNextScene()
     {
-        StartCoroutine(loadLEvelTest());
+        StartCoroutine(LoadLevelAsync());
     }
 
-    IEnumerator loadLEvelTest()
+    IEnumerator LoadLevelAsync()
     {
         if (levelName == string.Empty)
             yield break;
