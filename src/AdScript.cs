@@ -153,6 +153,10 @@ public class AdScript : MonoBehaviour {
 
     private void RequestInterstitialAds()
     {
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(admobID);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.OnAdClosed += Interstitial_OnAdClosed;
@@ -256,7 +260,7 @@ public class AdScript : MonoBehaviour {
 
     public void ShowUnityRewardedAd()
     {
-        if (Advertisement.IsReady())
+        if (Advertisement.IsReady("rewardedVideo"))
         {
             Advertisement.Show("rewardedVideo", new ShowOptions()
             {

@@ -36,5 +36,12 @@ namespace GoogleMobileAds.Api
             Debug.Log("AdMob: interstitial " + adUnitId + " shown, then closed by the player");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+            OnAdClosed = null;
+            Debug.Log("AdMob: interstitial " + adUnitId + " destroyed");
+        }
     }
 }

@@ -13,7 +13,9 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady() => Application.internetReachability != NetworkReachability.NotReachable;
+        public static bool IsReady() => IsReady("video");
+
+        public static bool IsReady(string placementId) => Application.internetReachability != NetworkReachability.NotReachable;
 
         public static void Show() => Show("video", new ShowOptions());
 
