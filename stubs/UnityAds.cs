@@ -21,7 +21,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = IsReady() ? ShowResult.Finished : ShowResult.Failed;
+            ShowResult result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
             Debug.Log("Unity Ads: " + placementId + " " + result);
             options.resultCallback?.Invoke(result);
         }
